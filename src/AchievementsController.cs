@@ -2,8 +2,8 @@
  * Lists the game's achievement ids and, on start, reports every achievement saved as earned but
  * not yet reported. Earned and reported state live in PlayerPrefs as 0 or 1 ints, under keys made
  * by joining a prefix to an id. The Start method sets the static Instance, zeroes the in-game
- * counter, then runs the report pass. That pass sends each id to ReportAchievement, whose body is
- * empty.
+ * counter, then runs the report pass. That pass sends each id to ReportAchievement, which reports it
+ * through Social and, on success, marks it reported.
  */
 using UnityEngine;
 using System;
@@ -97,6 +97,13 @@ public class AchievementsController : MonoBehaviour
 
     public static void ReportAchievement(string achievementId)
     {
+        Social.ReportProgress(achievementId, 100, success =>
+        {
+            if (success)
+            {
+                PlayerPrefs.SetInt(IsReportedPrefix + achievementId, 1);
+            }
+        });
     }
 
     /// <summary>

@@ -118,7 +118,7 @@ public class BottlesMenuController : MonoBehaviour
 
 		if (!GameConstants.IsPromotionGot("UpgradeEverything") && AudioController.ButtonSound(Tools.ScaleRect(bannerRect, true, false), string.Empty, customGUIStyle))
 		{
-			BuyBottles("com.teldenixstudios.ninjaskyrun.upe");
+			BuyBottles(GameConstants.UpgradeEverythingInAppPurchaseId);
 		}
 	}
 	#endregion MonoBehaviour
@@ -213,7 +213,7 @@ public class BottlesMenuController : MonoBehaviour
 	{
 		if (provider == Provider.FACEBOOK)		
 		{			
-			if (Convert.ToBoolean(PlayerPrefs.GetInt("ShareOnFacebookIsBought")))
+			if (!Convert.ToBoolean(PlayerPrefs.GetInt("ShareOnFacebookIsBought")))
 			{
 				AddBottlesToTotalBottlesCount(500);		
 			}
@@ -221,7 +221,7 @@ public class BottlesMenuController : MonoBehaviour
 		}		
 		else if (provider == Provider.TWITTER)	
 		{			
-			if (Convert.ToBoolean(PlayerPrefs.GetInt("ShareOnTwitterIsBought")))
+			if (!Convert.ToBoolean(PlayerPrefs.GetInt("ShareOnTwitterIsBought")))
 			{
 				AddBottlesToTotalBottlesCount(500);
 			}
@@ -297,7 +297,7 @@ public class BottlesMenuController : MonoBehaviour
 	/// </summary>
 	private static void LikeOnFacebook()
 	{
-		if (Convert.ToBoolean(PlayerPrefs.GetInt("LikeOnFacebookIsBought")))
+		if (!Convert.ToBoolean(PlayerPrefs.GetInt("LikeOnFacebookIsBought")))
 		{
 			AddBottlesToTotalBottlesCount(1000);
 		}
@@ -311,7 +311,7 @@ public class BottlesMenuController : MonoBehaviour
 	/// </summary>
 	private static void FollowOnTwitter()
 	{
-		if (Convert.ToBoolean(PlayerPrefs.GetInt("FollowOnTwitterIsBought")))
+		if (!Convert.ToBoolean(PlayerPrefs.GetInt("FollowOnTwitterIsBought")))
 		{
 			AddBottlesToTotalBottlesCount(1000);
 		}
@@ -325,7 +325,7 @@ public class BottlesMenuController : MonoBehaviour
 	/// </summary>
 	private static void SubscribeOnYoutube()
 	{
-		if (Convert.ToBoolean(PlayerPrefs.GetInt("SubscribeOnYoutubeIsBought")))
+		if (!Convert.ToBoolean(PlayerPrefs.GetInt("SubscribeOnYoutubeIsBought")))
 		{
 			AddBottlesToTotalBottlesCount(1000);
 		}
@@ -339,7 +339,7 @@ public class BottlesMenuController : MonoBehaviour
 	/// </summary>
 	private static void ReviewInAppStore()
 	{
-		if (Convert.ToBoolean(PlayerPrefs.GetInt("ReviewInAppStoreIsBought")))
+		if (!Convert.ToBoolean(PlayerPrefs.GetInt("ReviewInAppStoreIsBought")))
 		{
 			AddBottlesToTotalBottlesCount(500);
 		}
@@ -464,7 +464,7 @@ public class BottlesMenuController : MonoBehaviour
 						IsBought = false,
 						Price = 1.29f,
 						ButtonType = BottlesButtonType.InAppPurchase,
-						InAppPurchaseId = "com.teldenixstudios.ninjaskyrun.upe"
+						InAppPurchaseId = GameConstants.UpgradeEverythingInAppPurchaseId
 					},
 					new BottlesButton
 					{
@@ -537,7 +537,7 @@ public class BottlesMenuController : MonoBehaviour
 			buyButtonStyle.fontSize = MenuSkin.label.fontSize;
 			buyButtonStyle.padding.top = 2;
 
-			if (GUI.Button(Tools.ScaledRect(localInfo.buyButtonRect.x, localInfo.buyButtonRect.y + padding, localInfo.buyButtonRect.width, localInfo.buyButtonRect.height), "Buy", buyButtonStyle))
+			if (GUI.Button(Tools.ScaledRect(localInfo.buyButtonRect.x, localInfo.buyButtonRect.y + padding, localInfo.buyButtonRect.width, localInfo.buyButtonRect.height, true), "Buy", buyButtonStyle))
 			{
 			}
 
@@ -567,21 +567,21 @@ public class BottlesMenuController : MonoBehaviour
 			buttonNameStyle.fontSize = MenuSkin.label.fontSize;
 			buttonNameStyle.alignment = TextAnchor.MiddleLeft;
 			buttonNameStyle.normal.textColor = Color.white;
-			GUI.Label(Tools.ScaledRect(localInfo.nameRect.x + (Icon != null ? localInfo.iconPadding.width + localInfo.iconRect.width : 0), localInfo.nameRect.y + padding, localInfo.nameRect.width, localInfo.nameRect.height), Name, buttonNameStyle);
+			GUI.Label(Tools.ScaledRect(localInfo.nameRect.x + (Icon != null ? localInfo.iconPadding.width + localInfo.iconRect.width : 0), localInfo.nameRect.y + padding, localInfo.nameRect.width, localInfo.nameRect.height, true), Name, buttonNameStyle);
 
 			GUIStyle buttonBottlesStyle = new GUIStyle();
 			buttonBottlesStyle.font = InGameSkin.font;
 			buttonBottlesStyle.fontSize = UISkinManager.GetFontSizeBaseOnResolution(50, 960);
 			buttonBottlesStyle.alignment = TextAnchor.MiddleRight;
 			buttonBottlesStyle.normal.textColor = Color.white;
-			GUI.Label(Tools.ScaledRect(localInfo.bottlesRect.x, localInfo.bottlesRect.y + padding, localInfo.bottlesRect.width, localInfo.bottlesRect.height), string.Format("{0:N0}", BottlesCount), buttonBottlesStyle);
+			GUI.Label(Tools.ScaledRect(localInfo.bottlesRect.x, localInfo.bottlesRect.y + padding, localInfo.bottlesRect.width, localInfo.bottlesRect.height, true), string.Format("{0:N0}", BottlesCount), buttonBottlesStyle);
 			
 			GUIStyle buttonPriceStyle = new GUIStyle();
 			buttonPriceStyle.font = MenuSkin.font;
 			buttonPriceStyle.fontSize = UISkinManager.GetFontSizeBaseOnResolution(45, 960);
 			buttonPriceStyle.alignment = TextAnchor.MiddleRight;
 			buttonPriceStyle.normal.textColor = Color.white;
-			GUI.Label(Tools.ScaledRect(localInfo.priceRect.x, localInfo.priceRect.y + padding, localInfo.priceRect.width, localInfo.priceRect.height), string.Format("${0:0.00}", Price), buttonPriceStyle);
+			GUI.Label(Tools.ScaledRect(localInfo.priceRect.x, localInfo.priceRect.y + padding, localInfo.priceRect.width, localInfo.priceRect.height, true), string.Format("${0:0.00}", Price), buttonPriceStyle);
 		}
 	}
 	

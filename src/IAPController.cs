@@ -19,7 +19,7 @@ public class IAPController : MonoBehaviour {
 	public void OnMarketPurchase(PurchasableVirtualItem pvi, string payload, Dictionary<string, string> extra) {
 		SoomlaUtils.LogDebug("SOOMLA IAP :::: OnMarketPurchase", "--------------OnMarketPurchase");
 		if (pvi.ItemId == IAPModel.DIAMOND_CURRENCY_ID_1) {
-            PlayerPrefs.SetInt(IAPModel.DIAMOND_CURRENCY_ID_1 + "IsBought", 1);
+            PlayerPrefs.SetInt(GameConstants.UpgradeEverythingButtonId + GameConstants.IsBoughtPlayerPrefsPostfix, 1);
             StatsController.Instance.BuyBottleOnStore(300000);
             GameConstants.IsProVersion = true;
             PlayerPrefs.SetInt("GoldenStaffLevel", 5);

@@ -66,14 +66,14 @@ public class MainMenuController : MonoBehaviour {
 				Mathf.RoundToInt(buttonsSize.x * 0.7f),
 				Mathf.RoundToInt(buttonsSize.y * 0.7f), true, false), "Restore"))
 			{
-				
+				SoomlaStore.RestoreTransactions();
 			}
 			if (GUI.Button(Tools.ScaledRect(buttonsPos.x + 160, buttonsPos.y + yOffset,
 				Mathf.RoundToInt(buttonsSize.x * 0.7f),
 				Mathf.RoundToInt(buttonsSize.y * 0.7f), true, false), "Remove ads"))
 			{
 
-        StoreInventory.BuyItem("com.teldenixstudios.ninjaskyrun.rads");
+        StoreInventory.BuyItem(GameConstants.UpgradeEverythingInAppPurchaseId_removeads);
 
 			}
       

@@ -670,7 +670,7 @@ public class MenuScreen : MonoBehaviour
     /// <param name="onYes">Obsługa przycisku Tak</param>
     /// <param name="onNo">Obsługa przycisku Nie</param>
     /// <param name="onOk">Obsługa przycisku Ok</param>
-    public void ShowDialog(string label, string message, DialogInfo.DialogButtonsType buttonsType, DialogInfo.DialogEventHandler onYes, DialogInfo.DialogEventHandler onNo, DialogInfo.DialogEventHandler onOk)
+    public void ShowDialog(string label, string message, DialogInfo.DialogButtonsType buttonsType, DialogInfo.DialogEventHandler onYes = null, DialogInfo.DialogEventHandler onNo = null, DialogInfo.DialogEventHandler onOk = null)
     {
         if (IsDialogShown)
         {

@@ -237,7 +237,9 @@ public class ObstaclesController : MonoBehaviour
             }
         }
 
-        List<ObstacleRequest> alcoholRequests = PlanAlcoholNormal(count, startAt, obstacleRequests);
+        List<ObstacleRequest> alcoholRequests = GameController.IsSurvival
+                                                     ? PlanAlcoholSurvival(count, startAt, obstacleRequests)
+                                                     : PlanAlcoholNormal(count, startAt, obstacleRequests);
 
         int powerupPeriod = Mathf.CeilToInt(1f/powerupsFreq);
         var powerupRequests = new List<ObstacleRequest>();

@@ -296,6 +296,7 @@ public class PersonController : MonoBehaviour
 
 		blink = Character.FindChild("Holder").gameObject.AddComponent<BlinkingRenderer>();
 		blink.period = 0.5f;
+		blink.enabled = false;
 
 		followingCameraStartPos = followingCamera.transform.localPosition;
 		followingCameraStartRot = followingCamera.transform.localRotation.eulerAngles;
@@ -829,9 +830,10 @@ public class PersonController : MonoBehaviour
 		smashed = false;
 		alcoholIsOver = false;
 		ShowRebirthEffect();
+		blink.enabled = true;
 		Waiter wait = gameObject.AddComponent<Waiter>();
 		wait.WaitingTime = RebirthTime;
-		wait.OnEnd += delegate { rebirth = false; };
+		wait.OnEnd += delegate { rebirth = false; blink.enabled = false; };
 	}
 
 	private const float RebirthTime = 4f;

@@ -218,7 +218,7 @@ public class StoreMenuController : MonoBehaviour
                 fontSize = MenuSkin.label.fontSize,
                 padding = { top = 2 }
             };
-            if (AudioController.ButtonSound(Tools.ScaledRect(info.buyButtonRect.x, info.buyButtonRect.y + padding, info.buyButtonRect.width, info.buyButtonRect.height), string.Empty, buyButtonStyle))
+            if (AudioController.ButtonSound(Tools.ScaledRect(info.buyButtonRect.x, info.buyButtonRect.y + padding, info.buyButtonRect.width, info.buyButtonRect.height, true), string.Empty, buyButtonStyle))
             {
                 if (OnBuyButtonClicked != null)
                 {
@@ -249,7 +249,7 @@ public class StoreMenuController : MonoBehaviour
 
             if (!IsBought)
             {
-                AudioController.ButtonSound(Tools.ScaledRect(info.buyButtonRect.x, info.buyButtonRect.y + padding, info.buyButtonRect.width, info.buyButtonRect.height), "Buy", buyButtonStyle);
+                AudioController.ButtonSound(Tools.ScaledRect(info.buyButtonRect.x, info.buyButtonRect.y + padding, info.buyButtonRect.width, info.buyButtonRect.height, true), "Buy", buyButtonStyle);
             }
 
             if (Icon != null)
@@ -259,7 +259,7 @@ public class StoreMenuController : MonoBehaviour
                     normal = { background = Icon }
                 };
 
-                AudioController.ButtonSound(Tools.ScaledRect(info.iconRect.x, info.iconRect.y + padding, info.iconRect.width, info.iconRect.height), string.Empty, iconStyle);
+                AudioController.ButtonSound(Tools.ScaledRect(info.iconRect.x, info.iconRect.y + padding, info.iconRect.width, info.iconRect.height, true), string.Empty, iconStyle);
             }
 
             var nameStyle = new GUIStyle()
@@ -269,7 +269,7 @@ public class StoreMenuController : MonoBehaviour
                 alignment = TextAnchor.MiddleLeft,
                 normal = { textColor = Color.white }
             };
-            GUI.Label(Tools.ScaledRect(info.nameRect.x, info.nameRect.y + padding, info.nameRect.width, info.nameRect.height), Name, nameStyle);
+            GUI.Label(Tools.ScaledRect(info.nameRect.x, info.nameRect.y + padding, info.nameRect.width, info.nameRect.height, true), Name, nameStyle);
 
             var bottlesTextStyle = new GUIStyle()
             {
@@ -292,7 +292,7 @@ public class StoreMenuController : MonoBehaviour
             {
                 bottlesText = "Bought";
             }
-            GUI.Label(Tools.ScaledRect(info.bottlesRect.x, info.bottlesRect.y + padding, info.bottlesRect.width, info.bottlesRect.height), bottlesText, bottlesTextStyle);
+            GUI.Label(Tools.ScaledRect(info.bottlesRect.x, info.bottlesRect.y + padding, info.bottlesRect.width, info.bottlesRect.height, true), bottlesText, bottlesTextStyle);
 
             if (!IsBought)
             {
@@ -301,7 +301,7 @@ public class StoreMenuController : MonoBehaviour
                     normal = { background = BottleIcon }
                 };
 
-                AudioController.ButtonSound(Tools.ScaledRect(info.bottleIconRect.x, info.bottleIconRect.y + padding, info.bottleIconRect.width, info.bottleIconRect.height), string.Empty, bottleStyle);
+                AudioController.ButtonSound(Tools.ScaledRect(info.bottleIconRect.x, info.bottleIconRect.y + padding, info.bottleIconRect.width, info.bottleIconRect.height, true), string.Empty, bottleStyle);
             }
 
 			//If this is a power-up button
@@ -315,7 +315,7 @@ public class StoreMenuController : MonoBehaviour
 	                    normal = { background = i <= (Level - 1) ? LevelIconOn : LevelIconOff }
 	                };
 					
-	                AudioController.ButtonSound(Tools.ScaledRect(info.levelIconRect.x + i * info.levelIconPaddingX, info.levelIconRect.y + padding, info.levelIconRect.width, info.levelIconRect.height), string.Empty, levelIconStyle);
+	                AudioController.ButtonSound(Tools.ScaledRect(info.levelIconRect.x + i * info.levelIconPaddingX, info.levelIconRect.y + padding, info.levelIconRect.width, info.levelIconRect.height, true), string.Empty, levelIconStyle);
 				}
             }
 
@@ -329,7 +329,7 @@ public class StoreMenuController : MonoBehaviour
                     normal = { textColor = Color.white }
                 };
                 var descriptionInfo = Level == -1 ? Info as StoreButtonInfo : info;
-                GUI.Label(Tools.ScaledRect(descriptionInfo.descriptionRect.x, descriptionInfo.descriptionRect.y + padding, descriptionInfo.descriptionRect.width, descriptionInfo.descriptionRect.height), Description, descriptionStyle);
+                GUI.Label(Tools.ScaledRect(descriptionInfo.descriptionRect.x, descriptionInfo.descriptionRect.y + padding, descriptionInfo.descriptionRect.width, descriptionInfo.descriptionRect.height, true), Description, descriptionStyle);
             }
         }
     }
@@ -452,7 +452,7 @@ public class StoreMenuController : MonoBehaviour
         {
             if (AudioController.ButtonSound(Tools.ScaleRect(bannerRect, true), string.Empty, customGUIStyle))
             {
-				Soomla.Store.StoreInventory.BuyItem("com.teldenixstudios.ninjaskyrun.upe");
+				Soomla.Store.StoreInventory.BuyItem(GameConstants.UpgradeEverythingInAppPurchaseId);
             }
         }
 	}

@@ -279,6 +279,22 @@ public static class Tools
 	}
 	
 	/// <summary>
+	/// Rect which has same width and height scale, which are based on current screen height proportional to standard screen height.
+	/// Lower left corner is the same. Coordinates x,y,width and height are stored in float.
+	/// If forceRetina is false and x and y value are negative, moved to right/top corner.
+	/// </summary>
+	/// <returns>Rect with calculated values.</returns>
+	/// <param name="x">Position X.</param>
+	/// <param name="y">Position Y.</param>
+	/// <param name="width">Width.</param>
+	/// <param name="height">Height.</param>
+	/// <param name="forceRetina">If set to <c>true</c> relative coordinate if negative will be calculated.</param>
+	public static Rect ScaledRect(float x, float y, float width, float height, bool forceRetina)
+	{
+		return ScaleRect(new Rect(x, y, width, height), forceRetina);
+	}
+	
+	/// <summary>
 	/// Generation of random index of float value
 	/// based on the probabilities array values at corresponding index.
 	/// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.FrameworkSceneEditor.Scripts;
 
 public class WineController : MonoBehaviour
 {	

@@ -44,7 +44,7 @@ public static class Program
 				{
 					return string.Format("Nothing to tap at \"{0}\".", argument);
 				}
-				Host.Frame();
+				Host.RunFrames(3);
 				return string.Format("Tapped {0}.", argument);
 			case "slide":
 				string[] parts = argument.Split(' ');
@@ -53,7 +53,7 @@ public static class Program
 				{
 					return "Usage: slide #N VALUE, where #N is a slider.";
 				}
-				Host.Frame();
+				Host.RunFrames(3);
 				return string.Format("Slider {0} set to {1}.", parts[0], value);
 			case "swipe":
 				Vector2 direction;
@@ -81,7 +81,7 @@ public static class Program
 				{
 					return "The tournament dashboard is not open.";
 				}
-				Host.Frame();
+				Host.RunFrames(3);
 				return "Tournament started.";
 			case "quit":
 				Host.Quit();

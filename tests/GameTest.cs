@@ -13,6 +13,7 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
 	protected readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+	private readonly TextWriter console = Console.Out;
 
 	protected GameTest()
 	{
@@ -24,6 +25,7 @@ public abstract class GameTest : IDisposable
 
 	public void Dispose()
 	{
+		Console.SetOut(console);
 		File.Delete(prefsFile);
 	}
 
@@ -49,6 +51,35 @@ public abstract class GameTest : IDisposable
 	{
 		string line = Host.Texts().FirstOrDefault(t => t.StartsWith(name + ": "));
 		return line == null ? null : line.Substring(name.Length + 2);
+	}
+
+	/// <summary>From the main menu into a run: Play, then the mode; a Normal run online starts from
+	/// the tournament dashboard, as a player would.</summary>
+	protected void EnterRun(string mode)
+	{
+		Tap("Play");
+		Tap(mode);
+		if (Nextpeer.IsDashboardOpen)
+		{
+			Assert.True(Nextpeer.StartTournamentFromDashboard());
+		}
+		Host.RunFrames(3);
+		Assert.Equal(1, Application.loadedLevel);
+	}
+
+	/// <summary>A saved game without the tutorial, then the start and a Normal run.</summary>
+	protected void StartRun()
+	{
+		PlayerPrefs.SetInt("Tutorial", 0);
+		StartGame();
+		EnterRun("mode-normal");
+	}
+
+	protected static System.IO.StringWriter CaptureConsole()
+	{
+		System.IO.StringWriter output = new System.IO.StringWriter();
+		Console.SetOut(output);
+		return output;
 	}
 
 	protected static void NoErrors()

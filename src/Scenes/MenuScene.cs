@@ -89,7 +89,7 @@ public static class MenuScene
 	{
 		MenuScreen menu = SceneBuilder.Menu("StoreMenu", "Upgrades", parent);
 		menu.scrollViewRect = new Rect(0, 200, 600, 640);
-		menu.scrollHeight = 1000;
+		menu.scrollHeight = 1120;
 		StoreMenuController controller = menu.gameObject.AddComponent<StoreMenuController>();
 		controller.bottlesIconRect = new Rect(20, 130, 40, 40);
 		controller.bottlesRect = new Rect(70, 125, 200, 50);
@@ -97,7 +97,7 @@ public static class MenuScene
 		controller.backButtonRect = new Rect(20, 870, 190, 70);
 		controller.bannerRect = new Rect(230, 870, 390, 70);
 		controller.labelsRect = new Rect(0, 0, 400, 50);
-		controller.labelsTopPadding = 40;
+		controller.labelsTopPadding = 100;
 		controller.labelsBottomPadding = 60;
 		controller.buttonsPadding = 100;
 		controller.buttonsInfo = StoreButtonInfo(90, 45);
@@ -115,7 +115,7 @@ public static class MenuScene
 	{
 		MenuScreen menu = SceneBuilder.Menu("BottlesMenu", "Get Coins", parent);
 		menu.scrollViewRect = new Rect(0, 160, 600, 600);
-		menu.scrollHeight = 600;
+		menu.scrollHeight = 720;
 		BottlesMenuController controller = menu.gameObject.AddComponent<BottlesMenuController>();
 		controller.buttonBackground = SceneBuilder.Art("coins-button");
 		controller.buttonsInfo = new BottlesMenuController.BottlesButtonInfo
@@ -132,7 +132,7 @@ public static class MenuScene
 		{
 			labelRect = new Rect(0, 0, 400, 50),
 			labelBottomPadding = 60,
-			labelTopPadding = 40,
+			labelTopPadding = 100,
 			buttonsPadding = new Rect(0, 0, 0, 100)
 		};
 		controller.backButtonRect = BackButton;

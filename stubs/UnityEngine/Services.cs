@@ -169,7 +169,7 @@ namespace UnityEngine
                 return null;
             byte[] header = new byte[24];
             using (FileStream stream = File.OpenRead(file))
-                stream.Read(header, 0, header.Length);
+                stream.ReadExactly(header, 0, header.Length);
             return new Texture2D(ReadBigEndian(header, 16), ReadBigEndian(header, 20)) { name = name };
         }
 

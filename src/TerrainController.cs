@@ -58,7 +58,7 @@ public class TerrainController : MonoBehaviour
 	private void Update()
 	{
 		TerrainPart current = PersonController.Instance.currTerrainPart;
-		if (current == null)
+		if (current == null || !parts.Contains(current))
 		{
 			return;
 		}

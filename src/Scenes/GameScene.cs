@@ -137,7 +137,7 @@ public static class GameScene
 	private static Obstacle Dragon(Obstacle.ObstacleType type, Obstacle.ObstacleWidth width, Obstacle.ObstacleAvoidWay avoidWay, float acrossStartX)
 	{
 		Obstacle dragon = Template(type, Obstacle.ObstaclePosition.CharacterLevel, width, avoidWay, 8, Vector3.zero, new Vector3(2, 2, 6));
-		Transform body = SceneBuilder.Create("Body", dragon.transform.FindChild("ModelHolder"), Vector3.zero).transform;
+		Transform body = dragon.transform.FindChild("ModelHolder/Model");
 		for (int i = 1; i <= 3; i++)
 		{
 			SceneBuilder.Create(string.Format("Bone{0:00}", i), body, new Vector3(0, 0, i * 2f));

@@ -74,7 +74,10 @@ public class RunTests : GameTest
 	public void ACrashWithoutSpareLivesEndsTheRunWithAnAdThenTheDeathScreen()
 	{
 		StartRun();
+		System.IO.StringWriter output = CaptureConsole();
 		RunToDeath();
+		Assert.Contains("[UnityAds] ad shown", output.ToString());
+		Assert.Contains("[UnityAds] ad closed", output.ToString());
 		int distance = StatsController.Instance.Distance;
 		Assert.True(Shows("GAME OVER") && Shows("Play again") && Shows("Main Menu"));
 		Assert.True(Shows(distance + " m"));

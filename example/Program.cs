@@ -66,7 +66,7 @@ public static class Program
 					default: return "Usage: swipe left|right|up|down.";
 				}
 				Host.Swipe(direction);
-				Host.RunFrames(6);
+				Host.RunFrames(15);
 				return string.Format("Swiped {0}.", argument);
 			case "wait":
 				float seconds;

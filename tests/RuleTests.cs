@@ -76,7 +76,7 @@ public class RuleTests : GameTest
 		Tap("mode-survival");
 		Host.RunSeconds(2);
 		Assert.Equal(100f - 2 * Person.alcoholDecSpeed, Person.Alcohol, 0);
-		Assert.Equal(string.Format("Alcohol: {0:0}%", Person.Alcohol), Text("Alcohol"));
+		Assert.Equal(string.Format("Alcohol: {0:0}%", Person.Alcohol), Text("AlcoholText"));
 		Assert.Equal("bottle-icon", UIController.Instance.inGameMenu.imgItem.sprite.name);
 		Assert.Contains(BottleParts(), index => index % 4 != 0);
 

@@ -34,7 +34,9 @@ public class RunTests : GameTest
 		Obstacle[] placed = Object.FindObjectsOfType(typeof(Obstacle)).Cast<Obstacle>().Where(o => o.IndexNumber >= 0).ToArray();
 		Assert.Contains(placed, o => o.Type == Obstacle.ObstacleType.Alcohol);
 		Assert.Contains(placed, o => Obstacle.IsObstacleType(o.Type));
-		Assert.Equal("Alcohol: 100%", Text("Alcohol"));
+		Assert.Equal("Alcohol: 100%", Text("AlcoholText"));
+		Assert.True(StatsController.Instance.BottlesCount > 0);
+		Assert.Equal(StatsController.Instance.BottlesCount.ToString(), Text("Coins"));
 		NoErrors();
 	}
 

@@ -258,7 +258,7 @@ public static class GameScene
 		};
 		controller.specialEffects.RebirthEffect.gameObject.AddComponent<ParticleSystem>();
 
-		GameObject alcohol = SceneBuilder.Create("Alcohol", null, new Vector3(0.05f, 0.9f, 0));
+		GameObject alcohol = SceneBuilder.Create("AlcoholText", null, new Vector3(0.05f, 0.9f, 0));
 		controller.alcoholText = alcohol.AddComponent<GUIText>();
 		GameObject flash = SceneBuilder.Create("Flash", null, new Vector3(0.5f, 0.5f, 0));
 		flash.AddComponent<GUITexture>().texture = SceneBuilder.Art("flash");

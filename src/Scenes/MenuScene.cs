@@ -61,10 +61,10 @@ public static class MenuScene
 		StatsMenuController controller = menu.gameObject.AddComponent<StatsMenuController>();
 		controller.singleHeaderRect = new Rect(0, 180, 400, 50);
 		controller.singleTextRect = new Rect(0, 240, 400, 50);
-		controller.singleTextPadding = new Vector2(40, 60);
+		controller.singleTextPadding = new Vector2(220, 60);
 		controller.totalHeaderRect = new Rect(0, 460, 400, 50);
 		controller.totalTextRect = new Rect(0, 520, 400, 50);
-		controller.totalTextPadding = new Vector2(40, 60);
+		controller.totalTextPadding = new Vector2(220, 60);
 		controller.buttonBackRect = BackButton;
 		return menu;
 	}

@@ -15,12 +15,12 @@ public class BuildingsController : MonoBehaviour
 	/// <summary>
 	/// Parts in one stretch.
 	/// </summary>
-	public int stretchLength = 100;
+	public int stretchLength = 200;
 
 	/// <summary>
 	/// How many parts beyond the newest laid part are planned.
 	/// </summary>
-	public int planAhead = 100;
+	public int planAhead = 200;
 
 	public static BuildingsController Instance { get; private set; }
 

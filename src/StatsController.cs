@@ -31,12 +31,13 @@ public class StatsController : MonoBehaviour
 	private const int FlyMark = 1000;
 	private const int DragonMark = 500;
 
+	private int distanceOnDragon;
+
 	public static StatsController Instance { get; private set; }
 
 	public int Score { get; private set; }
 	public int Distance { get; private set; }
 	public int BottlesCount { get; private set; }
-	public int DistanceOnDragon { get; private set; }
 
 	/// <summary>
 	/// Each achievement earned in this run raises the multiplier by one.
@@ -88,7 +89,7 @@ public class StatsController : MonoBehaviour
 		Score = 0;
 		Distance = 0;
 		BottlesCount = 0;
-		DistanceOnDragon = 0;
+		distanceOnDragon = 0;
 		UpdateHud();
 	}
 
@@ -110,8 +111,8 @@ public class StatsController : MonoBehaviour
 
 	public void ReportDistanceOnDragon(int distance)
 	{
-		DistanceOnDragon += distance;
-		CheckMarks(DistanceOnDragon, new[] { DragonMark }, new[] { AchievementsController.FlyDragonFor500MetersId });
+		distanceOnDragon += distance;
+		CheckMarks(distanceOnDragon, new[] { DragonMark }, new[] { AchievementsController.FlyDragonFor500MetersId });
 	}
 
 	public void ReportPowerUpTaken(PowerUp.PowerUpType type)

@@ -22,6 +22,7 @@ public class RunTests : GameTest
 	[Fact]
 	public void TheRunGoesOnOverAGeneratedRoadWithItemsAndTheHud()
 	{
+		PlayerPrefs.SetInt("UFOFromPlutoIsBought", 1);
 		StartRun();
 		Host.RunSeconds(10);
 		Assert.True(StatsController.Instance.Distance >= 30, "distance " + StatsController.Instance.Distance);
@@ -37,6 +38,14 @@ public class RunTests : GameTest
 		Assert.Equal("Alcohol: 100%", Text("AlcoholText"));
 		Assert.True(StatsController.Instance.BottlesCount > 0);
 		Assert.Equal(StatsController.Instance.BottlesCount.ToString(), Text("Coins"));
+
+		bool powerUpPlaced = false;
+		for (int i = 0; i < 60 && !powerUpPlaced && !PersonController.stopped; i++)
+		{
+			Host.RunSeconds(1);
+			powerUpPlaced = Object.FindObjectsOfType(typeof(Obstacle)).Cast<Obstacle>().Any(o => o.IndexNumber >= 0 && Obstacle.IsPowerUpType(o.Type));
+		}
+		Assert.True(powerUpPlaced);
 		NoErrors();
 	}
 

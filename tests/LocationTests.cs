@@ -59,7 +59,6 @@ public class LocationTests : GameTest
 		for (int i = 0; i < 300 && IntervalInternetChecker.IsConnected; i++)
 		{
 			Host.Frame();
-			System.Threading.Thread.Sleep(5);
 		}
 		Assert.False(IntervalInternetChecker.IsConnected);
 		Tap("Play");

@@ -57,6 +57,37 @@ public class RuleTests : GameTest
 		NoErrors();
 	}
 
+	/// <summary>The bottle deltas seen frame by frame over that many seconds.</summary>
+	private static System.Collections.Generic.List<int> BottleDeltas(float seconds, System.Func<bool> whileTrue)
+	{
+		System.Collections.Generic.List<int> deltas = new System.Collections.Generic.List<int>();
+		for (int i = 0; i < seconds * 30 && whileTrue(); i++)
+		{
+			int before = StatsController.Instance.BottlesCount;
+			Host.Frame();
+			if (StatsController.Instance.BottlesCount != before)
+			{
+				deltas.Add(StatsController.Instance.BottlesCount - before);
+			}
+		}
+		return deltas;
+	}
+
+	[Fact]
+	public void BottlesCountDoubleWhileTheWineBoosterLasts()
+	{
+		PlayerPrefs.SetInt("UFOFromPlutoIsBought", 1);
+		PlayerPrefs.SetFloat("WineBoosterPowerUpDurationTime", 21f);
+		StartRun();
+		ObstaclesController.AddObstacleRequest(Obstacle.ObstacleType.WineBooster, null, Part + 55);
+		System.Collections.Generic.List<int> single = BottleDeltas(40, () => !Person.IsPowerUp(PowerUp.PowerUpType.WineBooster));
+		System.Collections.Generic.List<int> doubled = BottleDeltas(21, () => Person.IsPowerUp(PowerUp.PowerUpType.WineBooster));
+		Assert.NotEmpty(single);
+		Assert.All(single, delta => Assert.Equal(1, delta));
+		Assert.NotEmpty(doubled);
+		Assert.All(doubled, delta => Assert.Equal(2, delta));
+	}
+
 	[Fact]
 	public void SurvivalDrainsAlcoholAndPlansItsOwnBottles()
 	{

@@ -264,9 +264,11 @@ namespace UnityEngine
     }
 
     /// <summary>Sends its check to PING_HOST (default 127.0.0.1), not to the address given: a TCP connect
-    /// that is answered, or refused, counts as a reply.</summary>
+    /// that is answered, or refused, counts as a reply. Frames are faster than real time here, so asking
+    /// whether it is done gives the check a moment of real time to answer.</summary>
     public sealed class Ping
     {
+        private readonly Task check;
         private volatile bool finished;
         private int milliseconds = -1;
 
@@ -275,7 +277,7 @@ namespace UnityEngine
             string host = Environment.GetEnvironmentVariable("PING_HOST");
             if (string.IsNullOrEmpty(host))
                 host = "127.0.0.1";
-            Task.Run(() => Check(host));
+            check = Task.Run(() => Check(host));
         }
 
         private void Check(string host)
@@ -306,7 +308,7 @@ namespace UnityEngine
             finished = true;
         }
 
-        public bool isDone { get { return finished; } }
+        public bool isDone { get { return check.Wait(20) && finished; } }
         public int time { get { return finished ? milliseconds : -1; } }
         public void DestroyPing() { }
     }

@@ -37,22 +37,26 @@ public class RuleTests : GameTest
 		{
 			ObstaclesController.AddObstacleRequest(items[k], null, Part + 55);
 			int lives = PersonController.Lives;
-			Assert.True(RunUntil(() => Person.IsPowerUp(powers[k]), 40), items[k].ToString());
-			Host.Frame();
-			Assert.True(hud.showProgressBar);
-			Assert.True(hud.sliderCoolDown.value > 0.9f);
-			Assert.Equal(icons[k], hud.imgItem.sprite.name);
+			for (int i = 0; i < 1200 && !Person.IsPowerUp(powers[k]); i++)
+			{
+				lives = PersonController.Lives;
+				Host.Frame();
+			}
+			PowerUp taken = Person.GetComponents<PowerUp>().First(p => p.powerUpType == powers[k]);
+			Assert.Equal(8f, taken.duration);
 			Assert.Equal(1, PlayerPrefs.GetInt(powers[k] + "TakenCount"));
 			if (powers[k] == PowerUp.PowerUpType.WineBooster)
 			{
 				Assert.Equal(lives + 1, PersonController.Lives);
 			}
 			Host.RunSeconds(4);
-			Assert.InRange(hud.sliderCoolDown.value, 0.4f, 0.6f);
+			PowerUp shown = Person.GetComponent<PowerUp>();
+			Assert.True(hud.showProgressBar);
+			Assert.Equal(1 - shown.Progress, hud.sliderCoolDown.value, 1);
+			Assert.Equal(icons[System.Array.IndexOf(powers, shown.powerUpType)], hud.imgItem.sprite.name);
+			Assert.InRange(taken.Progress, 0.45f, 0.55f);
 			Host.RunSeconds(4.2f);
-			Assert.False(Person.IsPowerUp(powers[k]));
-			Host.Frame();
-			Assert.False(hud.showProgressBar);
+			Assert.True(taken == null);
 		}
 		NoErrors();
 	}

@@ -82,6 +82,26 @@ public abstract class GameTest : IDisposable
 		return output;
 	}
 
+	protected static PersonController Person { get { return PersonController.Instance; } }
+
+	protected static int Part { get { return Person.currTerrainPart.IndexNumber; } }
+
+	/// <summary>Runs frames until done, for at most that much game time; answers whether it is done.</summary>
+	protected static bool RunUntil(Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds * 30 && !done(); i++)
+		{
+			Host.Frame();
+		}
+		return done();
+	}
+
+	/// <summary>Runs until the last life is lost and the death screen shows.</summary>
+	protected static void RunToDeath()
+	{
+		Assert.True(RunUntil(() => UIController.Instance.CurrentType == UIController.UIType.DeathScreen, 300));
+	}
+
 	protected static void NoErrors()
 	{
 		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));

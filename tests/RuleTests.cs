@@ -6,22 +6,9 @@ using Xunit;
 /// <summary>The rules that the run rests on: items, power-ups, alcohol, highscore, achievements, tutorial, sharing.</summary>
 public class RuleTests : GameTest
 {
-	private static PersonController Person { get { return PersonController.Instance; } }
-
-	private static int Part { get { return Person.currTerrainPart.IndexNumber; } }
-
 	private static int[] BottleParts()
 	{
 		return Object.FindObjectsOfType(typeof(Obstacle)).Cast<Obstacle>().Where(o => o.Type == Obstacle.ObstacleType.Alcohol && o.IndexNumber >= 0).Select(o => o.IndexNumber).ToArray();
-	}
-
-	private static bool RunUntil(System.Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds * 30 && !done(); i++)
-		{
-			Host.Frame();
-		}
-		return done();
 	}
 
 	[Fact]
@@ -145,10 +132,7 @@ public class RuleTests : GameTest
 		StatsController.Instance.ReportDistance(1000);
 		Assert.Single(Host.ReportedAchievements, id => id == AchievementsController.Fly1000MetersId);
 
-		for (int i = 0; i < 600 && UIController.Instance.CurrentType != UIController.UIType.DeathScreen; i++)
-		{
-			Host.RunSeconds(0.5f);
-		}
+		RunToDeath();
 		StatsController stats = StatsController.Instance;
 		Assert.Equal(stats.Score, stats.HighestScore);
 		Assert.Equal(stats.Distance, stats.TotalDistance);
@@ -181,10 +165,7 @@ public class RuleTests : GameTest
 	public void TheDeathScreenSharesAfterSigningIn()
 	{
 		StartRun();
-		for (int i = 0; i < 600 && UIController.Instance.CurrentType != UIController.UIType.DeathScreen; i++)
-		{
-			Host.RunSeconds(0.5f);
-		}
+		RunToDeath();
 		Tap("twitter-button");
 		Assert.True(SoomlaProfile.IsLoggedIn(Provider.TWITTER));
 		Assert.True(Shows("Your message was sent successfully."));

@@ -5,20 +5,6 @@ using Xunit;
 /// <summary>The game scene's jobs: the run, steering, items, crashes, the death screen and pause.</summary>
 public class RunTests : GameTest
 {
-	private static PersonController Person { get { return PersonController.Instance; } }
-
-	private static int Part { get { return Person.currTerrainPart.IndexNumber; } }
-
-	/// <summary>Runs until the person has crashed for good and the death screen shows.</summary>
-	private static void RunToDeath()
-	{
-		for (int i = 0; i < 600 && UIController.Instance.CurrentType != UIController.UIType.DeathScreen; i++)
-		{
-			Host.RunSeconds(0.5f);
-		}
-		Assert.Equal(UIController.UIType.DeathScreen, UIController.Instance.CurrentType);
-	}
-
 	[Fact]
 	public void TheRunGoesOnOverAGeneratedRoadWithItemsAndTheHud()
 	{

@@ -319,7 +319,7 @@ public class ObstaclesController : MonoBehaviour
         float minDistance = currentIndex > AlcoholSurvivalDecreacingLenght
                                 ? maxDistance
                                 : maxDistance*(currentIndex/(float) AlcoholSurvivalDecreacingLenght);
-        return currentIndex + Mathf.FloorToInt(Tools.RandomExp(2f, minDistance, maxDistance));
+        return currentIndex + Mathf.Max(1, Mathf.FloorToInt(Tools.RandomExp(2f, minDistance, maxDistance)));
     }
 
     private List<ObstacleRequest> PlanAlcoholSurvival(int count, int startAt, List<ObstacleRequest> obstaclesReq)

@@ -95,12 +95,17 @@ public class RuleTests : GameTest
 		Tap("Play");
 		Host.Swipe(new Vector2(-1, 0));
 		Host.RunSeconds(1);
+		Random.seed = 5;
 		Tap("mode-survival");
 		Host.RunSeconds(2);
 		Assert.Equal(100f - 2 * Person.alcoholDecSpeed, Person.Alcohol, 0);
 		Assert.Equal(string.Format("Alcohol: {0:0}%", Person.Alcohol), Text("AlcoholText"));
 		Assert.Equal("bottle-icon", UIController.Instance.inGameMenu.imgItem.sprite.name);
 		Assert.Contains(BottleParts(), index => index % 4 != 0);
+		for (int span = 15; span < 55; span += 10)
+		{
+			Assert.Contains(BottleParts(), index => index >= span && index < span + 10);
+		}
 
 		int bottles = StatsController.Instance.BottlesCount;
 		Assert.True(RunUntil(() => StatsController.Instance.BottlesCount > bottles || PersonController.stopped, 60));

@@ -8,13 +8,11 @@ public class SmoothUnit
 {
 	public enum SmoothUnitType { Float }
 
-	private readonly SmoothUnitType type;
 	private readonly int rate;
 	private readonly List<float> values = new List<float>();
 
 	public SmoothUnit(SmoothUnitType type, int rate)
 	{
-		this.type = type;
 		this.rate = rate < 1 ? 1 : rate;
 	}
 

@@ -90,8 +90,7 @@ public class RuleTests : GameTest
 		Assert.All(BottleParts(), index => Assert.Equal(0, index % 4));
 
 		PlayerPrefs.SetInt("SurvivalModeIsBought", 1);
-		Host.LoadLevel(0);
-		Host.RunFrames(3);
+		StartGame();
 		Tap("Play");
 		Host.Swipe(new Vector2(-1, 0));
 		Host.RunSeconds(1);

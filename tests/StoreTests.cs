@@ -18,6 +18,13 @@ public class StoreTests : GameTest
 		Host.RunFrames(2);
 	}
 
+	/// <summary>Swipes the menu's list up by one swipe and lets it settle.</summary>
+	private static void ScrollDown()
+	{
+		Host.Swipe(new Vector2(0, 1));
+		Host.RunFrames(12);
+	}
+
 	[Fact]
 	public void PowerUpUpgradeTakesItsPriceUpToLevelFive()
 	{
@@ -63,8 +70,7 @@ public class StoreTests : GameTest
 		PlayerPrefs.SetInt("TotalBottles", 30000);
 		StartGame();
 		Tap("Upgrades");
-		Host.Swipe(new Vector2(0, 1));
-		Host.RunFrames(12);
+		ScrollDown();
 		TapBuy("Rocket Rider");
 		Assert.Equal(5000, Coins);
 		Assert.Equal((int)PersonController.PlayerVehicle.HoverBoard, PlayerPrefs.GetInt("PlayerVehicle"));
@@ -82,10 +88,8 @@ public class StoreTests : GameTest
 		PlayerPrefs.SetInt("TotalBottles", 50000);
 		StartGame();
 		Tap("Upgrades");
-		Host.Swipe(new Vector2(0, 1));
-		Host.RunFrames(12);
-		Host.Swipe(new Vector2(0, 1));
-		Host.RunFrames(12);
+		ScrollDown();
+		ScrollDown();
 		TapBuy("Survival Mode");
 		Assert.Equal(0, Coins);
 		Assert.True(GameConstants.IsPromotionGot(GameConstants.SurvivalModeButtonId));
@@ -124,8 +128,7 @@ public class StoreTests : GameTest
 		Assert.Equal(1000, Coins);
 		Tap("Follow On Twitter");
 		Assert.Equal(2000, Coins);
-		Host.Swipe(new Vector2(0, 1));
-		Host.RunFrames(12);
+		ScrollDown();
 		Tap("Subscribe On YouTube");
 		Tap("Subscribe On YouTube");
 		Assert.Equal(3000, Coins);

@@ -72,9 +72,10 @@ public static class GameScene
 		Tutorial(ui.transform);
 
 		GameObject highscore = SceneBuilder.Create("NewHighscore", ui.transform, new Vector3(-1, 0.8f, 0));
-		highscore.AddComponent<GUITexture>().texture = SceneBuilder.Art("new-highscore");
-		highscore.GetComponent<GUITexture>().pixelInset = new Rect(-150, -40, 300, 80);
-		highscore.GetComponent<GUITexture>().color = new Color(1, 1, 1, 0);
+		GUITexture message = highscore.AddComponent<GUITexture>();
+		message.texture = SceneBuilder.Art("new-highscore");
+		message.pixelInset = new Rect(-150, -40, 300, 80);
+		message.color = new Color(1, 1, 1, 0);
 		highscore.AddComponent<NewHighscore>();
 
 		GameObject fps = SceneBuilder.Create("FPS", ui.transform, Vector3.zero);

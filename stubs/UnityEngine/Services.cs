@@ -269,7 +269,6 @@ namespace UnityEngine
     public sealed class Ping
     {
         private readonly Task check;
-        private volatile bool finished;
         private int milliseconds = -1;
 
         public Ping(string address)
@@ -305,11 +304,10 @@ namespace UnityEngine
             {
                 milliseconds = -1;
             }
-            finished = true;
         }
 
-        public bool isDone { get { return check.Wait(20) && finished; } }
-        public int time { get { return finished ? milliseconds : -1; } }
+        public bool isDone { get { return check.Wait(20); } }
+        public int time { get { return check.IsCompleted ? milliseconds : -1; } }
         public void DestroyPing() { }
     }
 

@@ -38,7 +38,7 @@ public class Character : MonoBehaviour {
 		
 		if (!blinking) {
 			blinking = true;
-			nextBlinkSwitchTime = Time.time + blinkingPeriod;
+			nextBlinkSwitchTime = Time.time + period;
 			blinkingPhase = 0;
 		}
 		blinkingPeriod = period;
@@ -50,10 +50,10 @@ public class Character : MonoBehaviour {
 		
 		blinking = false;
 		CharacterRenderer.enabled = true;
-		if ((transform.FindChild ("ModelHolder") != null && 
-			transform.FindChild ("ModelHolder").FindChild ("dragon_characters_animation") != null &&
-			transform.FindChild ("ModelHolder").FindChild ("dragon_characters_animation").FindChild ("Object22") != null)) {
-			transform.FindChild ("ModelHolder").FindChild ("dragon_characters_animation").FindChild ("Object22").renderer.enabled = true;
+		if ((transform.FindChild ("InnerHolder") != null && 
+			transform.FindChild ("InnerHolder").FindChild ("dragon_characters_animation") != null &&
+			transform.FindChild ("InnerHolder").FindChild ("dragon_characters_animation").FindChild ("Object22") != null)) {
+			transform.FindChild ("InnerHolder").FindChild ("dragon_characters_animation").FindChild ("Object22").renderer.enabled = true;
 		}
 	}
 

@@ -39,6 +39,9 @@ public class HUDFPS : MonoBehaviour {
 
 	void Update()
 	{
+		// While paused (timeScale 0) a frame takes no time and has no rate: 0/0 would make accum NaN.
+		if( Time.deltaTime == 0 )
+			return;
 		timeleft -= Time.deltaTime;
 	    // Each frame adds its own instant rate. With timeScale 1, frames of 0.1 s and 0.2 s add 10
 	    // and 5, which average to 7.5. A timeScale of 0.5 halves the reported value.

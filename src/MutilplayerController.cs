@@ -32,6 +32,11 @@ public class MutilplayerController : MonoBehaviour
 		Nextpeer.DidTournamentStartWithDetails += DidTournamentStartWithDetails;
 	}
 	
+	void OnDestroy()
+	{
+		Nextpeer.DidTournamentStartWithDetails -= DidTournamentStartWithDetails;
+	}
+	
 	public void DidTournamentStartWithDetails (NPTournamentStartDataContainer data)
 	{
 		if (Application.loadedLevel == 0) {

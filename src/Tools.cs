@@ -447,7 +447,16 @@ public static class Tools
 	/// <param name="gObj">This (extended) object.</param>
 	public static Vector3 GetScaledMeshSize(this GameObject gObj)
 	{
-		MeshFilter meshFilter = GetMesh(gObj);
+		// The object's own MeshFilter first, then its descendants'; without any mesh the size is zero.
+		MeshFilter meshFilter = gObj.GetComponent<MeshFilter>();
+		if(meshFilter == null)
+		{
+			meshFilter = GetMesh(gObj);
+		}
+		if(meshFilter == null)
+		{
+			return Vector3.zero;
+		}
 		// Starts from the mesh's local bounds size, before any transform scaling.
 		Vector3 meshSize = meshFilter.mesh.bounds.size;
 		for(Transform transform = meshFilter.transform;transform != null;transform = transform.parent)

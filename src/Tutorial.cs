@@ -137,7 +137,7 @@ public class Tutorial : MonoBehaviour
                     if (arrowCurrentPosition >= arrowStopPosition - arrowDisappearDistance)
                         tutorialArrow.guiTexture.color = new Color(tutorialArrow.guiTexture.color.r, tutorialArrow.guiTexture.color.g, tutorialArrow.guiTexture.color.b, Mathf.Lerp(0, 1, (arrowStopPosition - arrowCurrentPosition) / arrowDisappearDistance));
                     //остановка
-                    if (arrowCurrentPosition - arrowStopPosition == 0)
+                    if (Mathf.Approximately(arrowCurrentPosition, arrowStopPosition))
                     {
                         showArrow = false;
                         if (ObstaclesController.Instance.tutorialObstaclePositions.Length > arrowNumber + 1)

@@ -149,5 +149,12 @@ public class StoreTests : GameTest
 		Tap("Share Ninja Sky Run");
 		Assert.True(Shows("Sent successfully"));
 		Assert.Equal(500, Coins);
+		Tap("OK");
+		Tap("Tweet Ninja Sky Run");
+		Assert.True(SoomlaProfile.IsLoggedIn(Provider.TWITTER));
+		Assert.Equal(1000, Coins);
+		Tap("OK");
+		Tap("Tweet Ninja Sky Run");
+		Assert.Equal(1000, Coins);
 	}
 }

@@ -235,6 +235,8 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+        /// <summary>True when a and b differ by no more than a millionth of the larger (or of 1 near zero).</summary>
+        public static bool Approximately(float a, float b) { return Math.Abs(a - b) <= 1e-6f * Math.Max(1f, Math.Max(Math.Abs(a), Math.Abs(b))); }
 
         /// <summary>A critically damped spring towards the target over about smoothTime seconds.</summary>
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)

@@ -491,7 +491,7 @@ public class MenuScreen : MonoBehaviour
 
 		GUIStyle scoreStyle = new GUIStyle
 		{
-			font = fontLeft,
+			font = fontRight,
 			fontSize = skin.label.fontSize,
 			alignment = TextAnchor.MiddleLeft,
 			normal = { textColor = new Color(1.0f, 0.75f, 0.15f) }
@@ -560,6 +560,7 @@ public class MenuScreen : MonoBehaviour
             OnNonScrollViewGUI(!IsDialogShown);
 		}
 
+		GUISkin originalSkin = GUI.skin;
 		Color originalTextColor = GUI.skin.label.normal.textColor;
 		GUI.skin.label.normal.textColor = Color.green;
 
@@ -591,13 +592,17 @@ public class MenuScreen : MonoBehaviour
                 // Update scrolla
                 scrollPosition += SmoothDelta * UISkinManager.ScreenRatio;
             }
-            GUI.skin.label.normal.textColor = originalTextColor;
+            originalSkin.label.normal.textColor = originalTextColor;
 		    scrollPosition = GUI.BeginScrollView(
 				realScrollViewposScrolled,
                 scrollPosition,
                 Tools.ScaledRect(0, 0, scrollViewRect.width, scrollHeight, true, false), false, true);
             OnScrollViewGUI(!(Input.touchCount > 0 && (Input.touches[0].phase == TouchPhase.Ended || Input.touches[0].phase == TouchPhase.Canceled) && Tools.ScaleScalar((Input.touches[0].position - scrollTouchStartPos).magnitude) > MoveDelta) && !IsDialogShown);
 			GUI.EndScrollView();
+		}
+		else
+		{
+			originalSkin.label.normal.textColor = originalTextColor;
 		}
 
         if (IsDialogShown)

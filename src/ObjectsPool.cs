@@ -122,6 +122,7 @@ public class ObjectsPool : MonoBehaviour {
         poolObj.obj.parent = Instance.transform;
         poolObj.obj.localPosition = Vector3.zero;
         poolObj.obj.gameObject.SetActive(false);
+        poolObj.obj.GetComponent<PushedObject>().Pushed = false;
         poolObj.pushed = false;
     }
 

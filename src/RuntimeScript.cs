@@ -29,10 +29,10 @@ public class RuntimeScript : MonoBehaviour {
                 // field would then read as null.
                 DontDestroyOnLoad(_singlePluginRuntime);
             }
-            Tools.Assert(_singlePluginRuntime == null, "_singlePluginRuntime == null when create", this);
+            Tools.Assert(_singlePluginRuntime != null, "_singlePluginRuntime != null when create", this);
         }
         
-        Tools.Assert(_singlePluginRuntime == null, "_singlePluginRuntime == null post create", this);
+        Tools.Assert(_singlePluginRuntime != null, "_singlePluginRuntime != null post create", this);
     }
 
     void OnDestroy()

@@ -462,6 +462,7 @@ public class UIController : MonoBehaviour
         snap.Apply();
 
         SoomlaProfile.UploadImage(provider, msg, "screenShot.png", snap, "");
+        Destroy(snap);
     }
 
     void OnLoginFinished(UserProfile profile, string payload)

@@ -43,6 +43,11 @@ public class UnityAdsController : MonoBehaviour
         UnityAds.OnHide += OnAdsHideByUser;
 	}
 
+    void OnDestroy()
+    {
+        UnityAds.OnHide -= OnAdsHideByUser;
+    }
+
     private void OnAdsHideByUser()
     {
         // Removing onHide here does not stop it running for this event, since a delegate's

@@ -458,7 +458,7 @@ public class UIController : MonoBehaviour
         int height = Screen.height;
         Texture2D snap = new Texture2D(width, height, TextureFormat.RGB24, false);
         // Read screen contents into the texture
-        snap.ReadPixels(new Rect(0f, 0f, (float)width, (float)height), 0, 0);
+        snap.ReadPixels(new Rect(0f, 0f, width, height), 0, 0);
         snap.Apply();
 
         SoomlaProfile.UploadImage(provider, msg, "screenShot.png", snap, "");

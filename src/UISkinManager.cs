@@ -39,7 +39,7 @@ public class UISkinManager : SingletonMono<UISkinManager>
     public static GUISkin CloneSkin(ref GUISkin skin)
     {
         if (skin != null)
-            skin = (GUISkin)(Instantiate(skin) as GUISkin);
+            skin = Instantiate(skin) as GUISkin;
         return skin;
     }
 

@@ -215,7 +215,7 @@ public class BottlesMenuController : MonoBehaviour
 		{			
 			if (!Convert.ToBoolean(PlayerPrefs.GetInt("ShareOnFacebookIsBought")))
 			{
-				AddBottlesToTotalBottlesCount(500);		
+				AddBottlesToTotalBottlesCount(GameConstants.ShareOnFacebookBottlesQuantity);		
 			}
 			MarkButtonAsBought("ShareOnFacebook");
 		}		
@@ -223,7 +223,7 @@ public class BottlesMenuController : MonoBehaviour
 		{			
 			if (!Convert.ToBoolean(PlayerPrefs.GetInt("ShareOnTwitterIsBought")))
 			{
-				AddBottlesToTotalBottlesCount(500);
+				AddBottlesToTotalBottlesCount(GameConstants.ShareOnTwitterBottlesQuantity);
 			}
 				
 			MarkButtonAsBought("ShareOnTwitter");
@@ -299,7 +299,7 @@ public class BottlesMenuController : MonoBehaviour
 	{
 		if (!Convert.ToBoolean(PlayerPrefs.GetInt("LikeOnFacebookIsBought")))
 		{
-			AddBottlesToTotalBottlesCount(1000);
+			AddBottlesToTotalBottlesCount(GameConstants.LikeOnFacebookBottlesQuantity);
 		}
 		
 		Application.OpenURL("https://www.facebook.com/pages/example-page/0000000000000000");
@@ -313,7 +313,7 @@ public class BottlesMenuController : MonoBehaviour
 	{
 		if (!Convert.ToBoolean(PlayerPrefs.GetInt("FollowOnTwitterIsBought")))
 		{
-			AddBottlesToTotalBottlesCount(1000);
+			AddBottlesToTotalBottlesCount(GameConstants.FollowOnTwitterBottlesQuantity);
 		}
 		
 		Application.OpenURL("https://twitter.com/ExamplePage");
@@ -327,7 +327,7 @@ public class BottlesMenuController : MonoBehaviour
 	{
 		if (!Convert.ToBoolean(PlayerPrefs.GetInt("SubscribeOnYoutubeIsBought")))
 		{
-			AddBottlesToTotalBottlesCount(1000);
+			AddBottlesToTotalBottlesCount(GameConstants.SubscribeOnYoutubeBottlesQuantity);
 		}
 		
 		Application.OpenURL("https://www.youtube.com/");
@@ -341,7 +341,7 @@ public class BottlesMenuController : MonoBehaviour
 	{
 		if (!Convert.ToBoolean(PlayerPrefs.GetInt("ReviewInAppStoreIsBought")))
 		{
-			AddBottlesToTotalBottlesCount(500);
+			AddBottlesToTotalBottlesCount(GameConstants.ReviewInAppStoreBottlesQuantity);
 		}
 		
 		MarkButtonAsBought("ReviewInAppStore");
@@ -460,7 +460,7 @@ public class BottlesMenuController : MonoBehaviour
 					{
 						Id = "UpgradeEverything",
 						Name = "Upgrade Everything",
-						BottlesCount = 300000,
+						BottlesCount = GameConstants.UpgradeEverythingBottlesQuantity,
 						IsBought = false,
 						Price = 1.29f,
 						ButtonType = BottlesButtonType.InAppPurchase,
@@ -470,7 +470,7 @@ public class BottlesMenuController : MonoBehaviour
 					{
 						Id = "ShareOnFacebook",
 						Name = "Share Ninja Sky Run",
-						BottlesCount = 500,
+						BottlesCount = GameConstants.ShareOnFacebookBottlesQuantity,
 						IsBought = Convert.ToBoolean(PlayerPrefs.GetInt("ShareOnFacebookIsBought")),
 						Icon = Resources.Load("facebook-share") as Texture2D,
 						ButtonType = BottlesButtonType.SocialPromotion
@@ -479,7 +479,7 @@ public class BottlesMenuController : MonoBehaviour
 					{
 						Id = "ShareOnTwitter",
 						Name = "Tweet Ninja Sky Run",
-						BottlesCount = 500,
+						BottlesCount = GameConstants.ShareOnTwitterBottlesQuantity,
 						IsBought = Convert.ToBoolean(PlayerPrefs.GetInt("ShareOnTwitterIsBought")),
 						Icon = Resources.Load("twitter-share") as Texture2D,
 						ButtonType = BottlesButtonType.SocialPromotion
@@ -491,7 +491,7 @@ public class BottlesMenuController : MonoBehaviour
 						IsBought = Convert.ToBoolean(PlayerPrefs.GetInt(
 							"LikeOnFacebookIsBought"))
 						,					
-						BottlesCount = 1000,
+						BottlesCount = GameConstants.LikeOnFacebookBottlesQuantity,
 						Icon = Resources.Load("facebook-like") as Texture2D,
 						ButtonType = BottlesButtonType.SocialPromotion
 					},
@@ -500,7 +500,7 @@ public class BottlesMenuController : MonoBehaviour
 						Id = "FollowOnTwitter",
 						Name = "Follow On Twitter",
 						IsBought = Convert.ToBoolean(PlayerPrefs.GetInt("FollowOnTwitterIsBought")),
-						BottlesCount = 1000,
+						BottlesCount = GameConstants.FollowOnTwitterBottlesQuantity,
 						Icon = Resources.Load("twitter-follow") as Texture2D,
 						ButtonType = BottlesButtonType.SocialPromotion
 					},
@@ -509,7 +509,7 @@ public class BottlesMenuController : MonoBehaviour
 						Id = "SubscribeOnYoutube",
 						Name = "Subscribe On YouTube",
 						IsBought = Convert.ToBoolean(PlayerPrefs.GetInt("SubscribeOnYoutubeIsBought")),
-						BottlesCount = 1000,
+						BottlesCount = GameConstants.SubscribeOnYoutubeBottlesQuantity,
 						Icon = Resources.Load("youtube-subscribe") as Texture2D,
 						ButtonType = BottlesButtonType.SocialPromotion
 					}
@@ -571,14 +571,14 @@ public class BottlesMenuController : MonoBehaviour
 
 			GUIStyle buttonBottlesStyle = new GUIStyle();
 			buttonBottlesStyle.font = InGameSkin.font;
-			buttonBottlesStyle.fontSize = UISkinManager.GetFontSizeBaseOnResolution(50, 960);
+			buttonBottlesStyle.fontSize = UISkinManager.GetFontSizeBaseOnResolution(50, UISkinManager.TARGET_SCREEN_HEIGHT);
 			buttonBottlesStyle.alignment = TextAnchor.MiddleRight;
 			buttonBottlesStyle.normal.textColor = Color.white;
 			GUI.Label(Tools.ScaledRect(localInfo.bottlesRect.x, localInfo.bottlesRect.y + padding, localInfo.bottlesRect.width, localInfo.bottlesRect.height, true), string.Format("{0:N0}", BottlesCount), buttonBottlesStyle);
 			
 			GUIStyle buttonPriceStyle = new GUIStyle();
 			buttonPriceStyle.font = MenuSkin.font;
-			buttonPriceStyle.fontSize = UISkinManager.GetFontSizeBaseOnResolution(45, 960);
+			buttonPriceStyle.fontSize = UISkinManager.GetFontSizeBaseOnResolution(45, UISkinManager.TARGET_SCREEN_HEIGHT);
 			buttonPriceStyle.alignment = TextAnchor.MiddleRight;
 			buttonPriceStyle.normal.textColor = Color.white;
 			GUI.Label(Tools.ScaledRect(localInfo.priceRect.x, localInfo.priceRect.y + padding, localInfo.priceRect.width, localInfo.priceRect.height, true), string.Format("${0:0.00}", Price), buttonPriceStyle);

@@ -109,10 +109,10 @@ public class LocationMenuController : MonoBehaviour
 		switch (index)
 		{
 			case 0:
-				PlayerPrefs.SetInt("GameMode", 0);
+				PlayerPrefs.SetInt("GameMode", (int)GameController.GameMode.Normal);
 				break;
 			case 1:
-				PlayerPrefs.SetInt("GameMode", 1);
+				PlayerPrefs.SetInt("GameMode", (int)GameController.GameMode.Survival);
 				break;
 			default:
 				return;

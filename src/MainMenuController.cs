@@ -84,7 +84,7 @@ public class MainMenuController : MonoBehaviour {
 			GUIStyle loadStyle = new GUIStyle()
 			{
 				font = GUI.skin.font,
-				fontSize = UISkinManager.GetFontSizeBaseOnResolution(70, 960),
+				fontSize = UISkinManager.GetFontSizeBaseOnResolution(70, UISkinManager.TARGET_SCREEN_HEIGHT),
 				alignment = TextAnchor.MiddleCenter,
 				normal =
 				{

@@ -549,7 +549,7 @@ public class MenuScreen : MonoBehaviour
 		GUIStyle titleStyle = new GUIStyle
 		{
 			font = SingletonMono<UISkinManager>.Instance.skinMenu.font,
-			fontSize = UISkinManager.GetFontSizeBaseOnResolution(65, 960),
+			fontSize = UISkinManager.GetFontSizeBaseOnResolution(65, UISkinManager.TARGET_SCREEN_HEIGHT),
 			alignment = TextAnchor.MiddleCenter,
 			normal = { textColor = new Color(1.0f, 0.75f, 0.15f) }
 		};
@@ -715,7 +715,7 @@ public class MenuScreen : MonoBehaviour
         {
             font = dialogInfo.Params.MessageFont,
             alignment = TextAnchor.MiddleCenter,
-            fontSize = UISkinManager.GetFontSizeBaseOnResolution(60, 960),
+            fontSize = UISkinManager.GetFontSizeBaseOnResolution(60, UISkinManager.TARGET_SCREEN_HEIGHT),
             normal = { textColor = new Color(1.0f, 0.75f, 0.15f) }
         };
 
@@ -727,7 +727,7 @@ public class MenuScreen : MonoBehaviour
         var messageStyle = new GUIStyle
         {
             font = dialogInfo.Params.MessageFont,
-            fontSize = UISkinManager.GetFontSizeBaseOnResolution(40, 960),
+            fontSize = UISkinManager.GetFontSizeBaseOnResolution(40, UISkinManager.TARGET_SCREEN_HEIGHT),
             alignment = TextAnchor.MiddleCenter,
             normal = { textColor = Color.white },
             wordWrap = true

@@ -135,7 +135,7 @@ public class PersonController : MonoBehaviour
 
 	private float TerrainPartPosition(float time)
 	{
-		return ZPosition(time) / 8f;
+		return ZPosition(time) / TerrainController.PartLength;
 	}
 
 	public float TerrainPartPositionRelative(float pos0, float time0, float time)

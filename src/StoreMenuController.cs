@@ -52,10 +52,10 @@ public class StoreMenuController : MonoBehaviour
 				return;
 			}
 			
-			(Instance.Buttons[0] as StoreButton).Level = 5; 
-			(Instance.Buttons[1] as StoreButton).Level = 5; 
-			(Instance.Buttons[2] as StoreButton).Level = 5; 
-			(Instance.Buttons[3] as StoreButton).Level = 5;
+			(Instance.Buttons[0] as StoreButton).Level = GameConstants.MaxPowerUpLevel; 
+			(Instance.Buttons[1] as StoreButton).Level = GameConstants.MaxPowerUpLevel; 
+			(Instance.Buttons[2] as StoreButton).Level = GameConstants.MaxPowerUpLevel; 
+			(Instance.Buttons[3] as StoreButton).Level = GameConstants.MaxPowerUpLevel;
 		}
 		
 		public static void CreateButton() 
@@ -274,7 +274,7 @@ public class StoreMenuController : MonoBehaviour
             var bottlesTextStyle = new GUIStyle()
             {
                 font = InGameSkin.font,
-                fontSize = UISkinManager.GetFontSizeBaseOnResolution(45, 960),
+                fontSize = UISkinManager.GetFontSizeBaseOnResolution(45, UISkinManager.TARGET_SCREEN_HEIGHT),
                 alignment = TextAnchor.MiddleRight,
                 normal = { textColor = Color.white }
             };
@@ -308,7 +308,7 @@ public class StoreMenuController : MonoBehaviour
             if (Level > -1)
             {
 				//Draw the 5 small level indicator icons
-				for (int i = 0; i != 5; ++i)
+				for (int i = 0; i != GameConstants.MaxPowerUpLevel; ++i)
 				{					
 	                var levelIconStyle = new GUIStyle()
 	                {
@@ -324,7 +324,7 @@ public class StoreMenuController : MonoBehaviour
                 var descriptionStyle = new GUIStyle()
                 {
                     font = DescriptionFont,
-                    fontSize = UISkinManager.GetFontSizeBaseOnResolution(45, 960),
+                    fontSize = UISkinManager.GetFontSizeBaseOnResolution(45, UISkinManager.TARGET_SCREEN_HEIGHT),
                     alignment = TextAnchor.MiddleLeft,
                     normal = { textColor = Color.white }
                 };
@@ -425,7 +425,7 @@ public class StoreMenuController : MonoBehaviour
         var textStyle = new GUIStyle()
         {
             font = GUI.skin.font,
-            fontSize = UISkinManager.GetFontSizeBaseOnResolution(50, 960),
+            fontSize = UISkinManager.GetFontSizeBaseOnResolution(50, UISkinManager.TARGET_SCREEN_HEIGHT),
             alignment = TextAnchor.MiddleLeft,
             normal = { textColor = Color.yellow }
         };
@@ -518,14 +518,14 @@ public class StoreMenuController : MonoBehaviour
 
     void OnUpgradePowerUpButtonClicked(StoreButton button)
     {
-        if (button.Level < 5)
+        if (button.Level < GameConstants.MaxPowerUpLevel)
         {
             if (StatsController.TakeBottleLikeGameCoins( button.BottlesCount))
             {
                 button.Level++;
                 PlayerPrefs.SetInt(button.Id + "Level", button.Level);
                 PowerUp.SetPowerUpDurationTimeForPowerUpType(button.PowerUpType, button.Level);
-                if (button.Level >= 5)
+                if (button.Level >= GameConstants.MaxPowerUpLevel)
                 {
                     MarkItemAsBought(button);
                     ReportButtonAchievement(button);
